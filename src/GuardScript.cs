@@ -72,6 +72,10 @@ public class GuardScript : MonoBehaviour {
         }
 
         hearPlayer();
+
+        if (cone) {
+            showCone();
+        }
     }
 
     private void hearPlayer() {
@@ -195,20 +199,20 @@ public class GuardScript : MonoBehaviour {
         float angle = v_angle / (resolution * 2);
 
         for (int i = -resolution; i <= resolution; i++) {
-            // The directions are in world axes and do not take the guard's rotation into account,
-            // while the vertices are stored relative to the guard.
+            // The directions are cast in the guard's facing, while the vertices are stored in the
+            // guard's own axes.
             Vector3 vec = new Vector3(Mathf.Sin(angle* i * Mathf.PI / 180), 0, Mathf.Cos(angle * i * Mathf.PI / 180)).normalized;
-            Ray ray = new Ray(transform.position, vec);
+            Ray ray = new Ray(transform.position, Quaternion.Euler(transform.rotation.eulerAngles) * vec);
             RaycastHit raycastHit;
 
             if (Physics.Raycast(ray, out raycastHit, v_fallofEnd)) {
-                vertices[i + resolution + 1] = raycastHit.point - transform.position;
+                vertices[i + resolution + 1] = vec * raycastHit.distance;
             } else {
                 vertices[i + resolution + 1] = vec * v_fallofEnd;
             }
 
             float dis = vertices[i + resolution + 1].magnitude;
-            Debug.DrawRay(ray.origin, Quaternion.Euler(transform.rotation.eulerAngles) * ray.direction * dis, Color.red);
+            Debug.DrawRay(ray.origin, ray.direction * dis, Color.red);
         }
 
         v_mesh.vertices = vertices;

@@ -215,8 +215,10 @@ public class NPCScript : MonoBehaviour
         if (!native)
             return null;
 
-        // A null next at the end of the chain leads to a NullReferenceException when
-        // SetDestination is called on it in Update.
+        // At the end of the chain a looping NPC starts again from its first point; without loop, the
+        // null next leads to a NullReferenceException when SetDestination is called on it in Update.
+        if (currentPoint.next == null && loop)
+            return navPointNative;
         return currentPoint.next;
 
         
