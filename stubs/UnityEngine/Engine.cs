@@ -40,7 +40,7 @@ namespace UnityEngine
             building = true;
             try { BuildLevel(name); }
             finally { building = false; }
-            foreach (GameObject o in objects.ToList()) Wake(o);
+            foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToList()) Wake(o);
         }
 
         public static void Step()

@@ -65,13 +65,11 @@ namespace UnityEngine
         {
             Vector3 to = from + motion;
             float feet = to.y;
-            foreach (Collider box in Solids(to))
+            foreach (Vector3[] box in Solids(to))
             {
-                Vector3 min, max;
-                box.Bounds(out min, out max);
-                if (max.y <= to.y + tolerance || min.y >= to.y + height) continue;
-                if (max.y - to.y > stepOffset + tolerance) return from;
-                feet = Math.Max(feet, max.y);
+                if (box[1].y <= to.y + tolerance || box[0].y >= to.y + height) continue;
+                if (box[1].y - to.y > stepOffset + tolerance) return from;
+                feet = Math.Max(feet, box[1].y);
             }
             to.y = feet;
             return to;
@@ -81,24 +79,21 @@ namespace UnityEngine
         float Floor(Vector3 p)
         {
             float floor = 0;
-            foreach (Collider box in Solids(p))
-            {
-                Vector3 min, max;
-                box.Bounds(out min, out max);
-                if (max.y <= p.y + tolerance) floor = Math.Max(floor, max.y);
-            }
+            foreach (Vector3[] box in Solids(p))
+                if (box[1].y <= p.y + tolerance) floor = Math.Max(floor, box[1].y);
             return floor;
         }
 
-        // The solid colliders under the controller's footprint at p.
-        IEnumerable<Collider> Solids(Vector3 p)
+        // The boxes, as { min, max }, of the solid colliders under the controller's footprint at p.
+        IEnumerable<Vector3[]> Solids(Vector3 p)
         {
-            return Physics.Colliders().Where(c =>
+            foreach (Collider c in Physics.Colliders())
             {
                 Vector3 min, max;
                 c.Bounds(out min, out max);
-                return c != this && !c.isTrigger && min.x < p.x + radius && max.x > p.x - radius && min.z < p.z + radius && max.z > p.z - radius;
-            });
+                if (c != this && !c.isTrigger && min.x < p.x + radius && max.x > p.x - radius && min.z < p.z + radius && max.z > p.z - radius)
+                    yield return new[] { min, max };
+            }
         }
     }
 
