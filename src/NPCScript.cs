@@ -85,8 +85,9 @@ public class NPCScript : MonoBehaviour
                     StartCoroutine(Action());
                 }
                 // Action() disables the agent synchronously before its first yield, so this block
-                // normally runs only after finishedActions has been set.
-                if (agent.enabled)
+                // normally runs only after finishedActions has been set. Without a next point the
+                // NPC stays at the last one.
+                if (agent.enabled && getNextNPN() != null)
                 {
                     prevPoint = currentPoint;
                     currentPoint = getNextNPN();
@@ -215,8 +216,8 @@ public class NPCScript : MonoBehaviour
         if (!native)
             return null;
 
-        // At the end of the chain a looping NPC starts again from its first point; without loop, the
-        // null next leads to a NullReferenceException when SetDestination is called on it in Update.
+        // At the end of the chain a looping NPC starts again from its first point; without loop there
+        // is no next point (null), and Update leaves the NPC standing at its last point.
         if (currentPoint.next == null && loop)
             return navPointNative;
         return currentPoint.next;

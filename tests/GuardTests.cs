@@ -49,8 +49,9 @@ public class GuardTests
 		npc.loop = false;
 		npc.enabled = true;
 		string log = Logged(500);
-		Assert.Contains("NullReferenceException", log);
+		Assert.DoesNotContain("Exception", log);
 		Assert.True(At(npc.transform, Get<NavPointNative>("NP2")));
+		Assert.Single(log.Split('\n'), line => line.Contains("NP: NP2"));
 	}
 
 	[Fact]
