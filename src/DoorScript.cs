@@ -82,7 +82,7 @@ public class DoorScript : MonoBehaviour {
             if(isOpen) {
 				changeDoor = 4;
             } else {
-                if (!doorCollider.transform.GetComponentInParent<RoomScript>().isShow)
+                if (doorCollider.transform.GetComponentInParent<RoomScript>() && !doorCollider.transform.GetComponentInParent<RoomScript>().isShow)
 					doorCollider.transform.parent.GetComponentInParent<RoomScript>().showRoom();
 				if (doorCollider.name == "doorTriggerLeft") {
 					changeDoor = 2;

@@ -156,7 +156,7 @@ public class GuardScript : MonoBehaviour {
 
             GameObject hitObj = hits[i].collider.gameObject;
             // if ray is cutted by tree
-            if (hitObj.CompareTag("halfsized")) {
+            if (hitObj.CompareTag("halfsized") && (i == 0 || hittedHalfsized)) {
                 hittedHalfsized = true;
             } else if (hitObj.CompareTag("Player") && (i == 0 || (hittedHalfsized && i > 0))) {
                 if (hitObj.tag == "Player" && !playerScript.isSneaking) {
@@ -174,7 +174,7 @@ public class GuardScript : MonoBehaviour {
                 }
             } else {
                 // Any other blocker ends the search. After a halfsized hit, a second obstacle
-                // resets the flag instead, so the search continues.
+                // resets the flag instead, so the search continues, but nothing behind it is seen.
                 if (!hittedHalfsized)
                     break;
                 else

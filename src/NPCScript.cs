@@ -21,6 +21,7 @@ public class NPCScript : MonoBehaviour
 
     public bool running = false;
     private bool runningCoR = false;
+    private int runCount = 0;
     private bool finishedActions = false;
     private bool native = true;
 
@@ -233,12 +234,16 @@ public class NPCScript : MonoBehaviour
 
     IEnumerator Run(float time)
     {
+        int run = ++runCount;
         runningCoR = true;
         running = true;
         // Always true, since it was just set.
         if (runningCoR)
         {
             yield return new WaitForSeconds(time);
+            // Only the latest run ends running; an earlier one still waiting leaves it on.
+            if (run != runCount)
+                yield break;
             running = false;
             runningCoR = false;
         }

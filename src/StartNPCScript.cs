@@ -9,8 +9,10 @@ public class StartNPCScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The NPC's animator stays off until StartNPC. The NPC needs a "TestAsset_NPC" child.
-		anim = npcToStart.transform.FindChild("TestAsset_NPC").GetComponent<Animator>();
-		anim.enabled = false;
+		if(npcToStart != null){
+			anim = npcToStart.transform.FindChild("TestAsset_NPC").GetComponent<Animator>();
+			anim.enabled = false;
+		}
 	}
 	
 	// Update is called once per frame

@@ -107,6 +107,7 @@ public class TextScript : MonoBehaviour {
 					}
 					transform.GetComponent<TextMesh>().text = string.Empty;
 					textPos = 0;
+					startMoveCamera = false;
 					player.GetComponent<PlayerMovementScript>().isLockPosition = false;
 					backgroundTexture.SetActive(false);
 					start = false;

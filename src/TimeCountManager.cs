@@ -27,15 +27,16 @@ public class TimeCountManager
 	/// </summary>
 	public void Start()
 	{
-		// Calling Start again restarts the count from the current time.
+		// Calling Start again restarts the count from the current time, without earlier pauses.
 		this.m_fStartTime = Time.time;
+		this.m_fPauseTime = 0;
 	}
 	
 	/// <summary>
-	/// Pause the count
+	/// Pause the count for this frame
 	/// </summary>
 	public void Pause()
 	{
-		this.m_fPauseTime = Time.time;
+		this.m_fPauseTime += Time.deltaTime;
 	}
 }

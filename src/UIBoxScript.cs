@@ -116,6 +116,7 @@ public class UIBoxScript : MonoBehaviour
 					printBox();
 				}
 				else{
+					doubleDoors = false;
 					onTriggerList.ForEach((trigger) => 
 					{
 						TriggerTransParent = trigger.transform.parent;
@@ -159,7 +160,7 @@ public class UIBoxScript : MonoBehaviour
 
 		// Once the hold counter passes 5 and the room panel is not showing, the keyhole line is
 		// replaced by a progress bar.
-		if(fadeKeyDown > 5.0f && !TriggerTransParent.GetComponentInParent<RoomScript>().isShow)
+		if(fadeKeyDown > 5.0f && TriggerTransParent.GetComponentInParent<RoomScript>() && !TriggerTransParent.GetComponentInParent<RoomScript>().isShow)
 		{
 
 			// Stops fading near zero alpha so the decrement never drives it below about 0.05.

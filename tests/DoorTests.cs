@@ -42,6 +42,19 @@ public class DoorTests
 	}
 
 	[Fact]
+	public void ADoorOutsideAnyRoomOpensToo()
+	{
+		WalkToTheDoor();
+		OfficeDoor.isLocked = false;
+		OfficeDoor.transform.parent = null;
+		OfficeDoor.transform.position = new Vector3(5, 0, 0);
+		Play(1, KeyCode.X);
+		Play(60);
+		Assert.True(OfficeDoor.isOpen);
+		Near(90, DoorYaw);
+	}
+
+	[Fact]
 	public void ALockedDoorStaysShutAndThePlayerWantsAKey()
 	{
 		WalkToTheDoor();

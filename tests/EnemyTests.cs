@@ -33,6 +33,24 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TheWaitCountStandsStillWhilePausedAndARestartForgetsThePause()
+	{
+		Load("Lv01");
+		TimeCountManager count = new TimeCountManager();
+		count.Start();
+		Play(50);
+		for (int i = 0; i < 50; i++)
+		{
+			count.Pause();
+			Play(1);
+		}
+		Near(1, count.TimePassed);
+		count.Start();
+		Play(50);
+		Near(1, count.TimePassed);
+	}
+
+	[Fact]
 	public void LampFlickersWithinItsRange()
 	{
 		Load("Lv01");

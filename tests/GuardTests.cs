@@ -92,6 +92,29 @@ public class GuardTests
 	}
 
 	[Fact]
+	public void TheWallHidesThePlayerThoughAPlantStandsOnEachSideOfIt()
+	{
+		Load("Lv01");
+		Engine.BuildLevel = name =>
+		{
+			Levels.Build(name);
+			foreach (float x in new[] { 5f, 3.4f })
+			{
+				GameObject plant = new GameObject("Plant");
+				plant.tag = "halfsized";
+				plant.transform.position = new Vector3(x, 0.6f, -5);
+				plant.AddComponent<BoxCollider>().size = new Vector3(0.4f, 1.2f, 1);
+			}
+		};
+		Engine.Load("Lv01");
+		Play(1);
+		Find("Guard1").transform.rotation = Quaternion.Euler(new Vector3(0, 270, 0));
+		Player.position = new Vector3(2.5f, 0, -5);
+		Play(2);
+		Assert.Equal("Lv01", Level);
+	}
+
+	[Fact]
 	public void TheVisionConeTurnsWithTheGuardAndStopsAtTheWall()
 	{
 		Load("Lv01");
