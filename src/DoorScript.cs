@@ -77,7 +77,7 @@ public class DoorScript : MonoBehaviour {
         if(!doorCollider.transform.parent.GetComponent<DoorScript>().isLocked) {
 			// The parent's yaw is truncated to an int and added to the swing angle, so the door
 			// rotates relative to how it sits in the level.
-			angleParent = (int)(doorCollider.transform.parent).transform.rotation.eulerAngles.y;
+			angleParent = (int)doorCollider.transform.parent.rotation.eulerAngles.y;
             this.doorCollider = doorCollider;
             if(isOpen) {
 				changeDoor = 4;

@@ -18,7 +18,7 @@ public class LightScript : MonoBehaviour {
         // The random seed sets the noise row, so lights sharing the same range still flicker out
         // of step.
         rnd = Random.Range(intensityFrom, intensityTo);
-        lightThis = (this.transform).GetComponent<Light>();
+        lightThis = this.transform.GetComponent<Light>();
     }
 	
 	// Update is called once per frame

@@ -11,7 +11,7 @@ public class MovieScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GetComponent<UnityEngine.UI.RawImage>().texture = movie as MovieTexture;
+        GetComponent<UnityEngine.UI.RawImage>().texture = movie;
         audio = GetComponent<AudioSource>();
         audio.clip = movie.audioClip;
         movie.Play();
