@@ -168,8 +168,8 @@ public class ActionScript : MonoBehaviour
             TextScript textScript = this.playerText.GetComponent<TextScript>();
             textScript.textZeilen = this.textZeilen;
             textScript.waitBetweenTextInSec = this.waitBetweenTextInSec;
-            this.playerText.GetComponent<TextScript>().LockPlayer = this.isLockPlayer ? true : false;
-            textScript.isTextBoxLeft = this.isPlayerTextBoxLeft ? true : false;
+            textScript.LockPlayer = this.isLockPlayer;
+            textScript.isTextBoxLeft = this.isPlayerTextBoxLeft;
             textScript.startText();
 		}
 	}

@@ -138,7 +138,7 @@ public class TextScript : MonoBehaviour {
 				TextScript textScript = a.playerText.GetComponent<TextScript>();
 				textScript.textZeilen = a.textZeilen;
 				textScript.waitBetweenTextInSec = a.waitBetweenTextInSec;
-				textScript.isTextBoxLeft = a.isPlayerTextBoxLeft ? true : false;
+				textScript.isTextBoxLeft = a.isPlayerTextBoxLeft;
 				textScript.startText();
 			}
 		}
