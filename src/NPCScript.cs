@@ -167,7 +167,6 @@ public class NPCScript : MonoBehaviour
     public IEnumerator Action(SetBoolean method, Action[] actions)
     {
         agent.enabled = false;
-        NavPointNative point = currentPoint;
 
         for (int i = 0; i < actions.Length; i++)
         {
